@@ -9,7 +9,7 @@ db=$(setting Database)
 user=$(setting 'User Id')
 password=$(setting Password)
 if ! command -v pg_ctlcluster >/dev/null; then
-    apt-get update && apt-get install -y postgresql
+    apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y postgresql
 fi
 pg_lsclusters -h | grep -q '^15 \+main .*online' || pg_ctlcluster 15 main start
 as_postgres() { su postgres -c "psql -v ON_ERROR_STOP=1 -qtAc \"$1\""; }

@@ -23,8 +23,8 @@ namespace IXVOTEC.MfMis.MfDataAccess.Tests
         {
             foreach (string table in tables)
             {
-                string layout = table.StartsWith("MR_") ? "MR_yyyyMMdd" : table.Contains('_') && char.IsDigit(table[^1]) ? table.Split('_')[0] + "_yyyyMM" : null;
-                if (layout != null) Run($"create table if not exists {table} (like {layout})");
+                if (char.IsDigit(table[^1]))
+                    Run($"create table if not exists {table} (like {table[..table.LastIndexOf('_')]}_{(table.StartsWith("MR_") ? "yyyyMMdd" : "yyyyMM")})");
                 Run($"truncate table {table} restart identity");
             }
         }
