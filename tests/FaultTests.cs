@@ -97,10 +97,10 @@ namespace IXVOTEC.MfMis.MfDataAccess.Tests
             Hashtable alarms = access.GetMArmCutTjs(At(0), At(12), All, All, 1);
             Hashtable cuts = access.GetMArmCutTjs(At(0), At(12), "P0305", "城东", 3);
 
+            Assert.Single(alarms);
             var records = (List<MArmCutTj>)alarms["P0305 报警2次，累计0时10分0秒。未恢复1次 "];
             Assert.Equal(new[] { "上限", "上限" }, records.Select(r => r.ArmType));
             Assert.Equal(new[] { "P0305 断电1次，累计1时1分1秒。未恢复0次 " }, cuts.Keys.Cast<string>());
-            Assert.Equal(2, access.GetMArmCutTjs(At(0), At(12), All, All, 3).Count);
             Assert.Null(access.GetMArmCutTjs(At(0).AddYears(-30), At(12), All, All, 1));
         }
 

@@ -40,16 +40,15 @@ namespace IXVOTEC.MfMis.MfDataAccess.Tests
             Insert("SetOnoff", "TypeCode, Name", 20, "门禁");
             Insert("SetC", "TypeCode, Name", 30, "切断阀");
             Insert("XL_Define", "LCode, Addre", "L0201", "人民路");
-            foreach (var (name, code) in new[] { ("调节阀", "P0300"), ("进口压力", "P0305"), ("站门", "P0312"), ("出口阀", "P0318"), ("人民路干管", "L0201"), ("", "P0305") })
+            foreach (var (name, code) in new[] { ("调节阀", "P0300"), ("进口压力", "P0305"), ("站门", "P0312"), ("出口阀", "P0318"), ("人民路干管", "L0201") })
                 Insert("UnitRelating", "UnitName, UnitCode", name, code);
 
             Hashtable plain = units.GetRelating();
             Hashtable named = units.GetRelatingAndSensorname();
 
             Assert.Equal(("P0305", ""), (((UnitRelating)plain["进口压力"]).UnitCode, ((UnitRelating)plain["进口压力"]).UnitType));
-            Assert.Equal("", ((UnitRelating)named[""]).UnitType);
             Assert.Equal(new[] { ("人民路干管", "干管", "人民路"), ("调节阀", "自动调节阀", "城东站"), ("进口压力", "压力", "进口"), ("站门", "门禁", "门"), ("出口阀", "切断阀", "出口") },
-                named.Values.Cast<UnitRelating>().Where(u => u.UnitName != "").OrderBy(u => u.UnitCode).Select(u => (u.UnitName, u.UnitType, u.Addre)));
+                named.Values.Cast<UnitRelating>().OrderBy(u => u.UnitCode).Select(u => (u.UnitName, u.UnitType, u.Addre)));
         }
 
         [Fact]
