@@ -37,30 +37,13 @@ namespace IXVOTEC.MfMis.MfDataAccess.Tests
 
         public static object Scalar(string sql, params object[] values)
         {
-            using NpgsqlConnection connection = Open();
-            using NpgsqlCommand command = Command(connection, sql, values);
+            using NpgsqlConnection connection = new NpgsqlConnection(AppConfig.GetConnectionString("MfConnectionString"));
+            connection.Open();
+            using NpgsqlCommand command = new NpgsqlCommand(sql, connection);
+            for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("p" + i, values[i] ?? DBNull.Value);
             return command.ExecuteScalar();
         }
 
-        private static void Run(string sql, params object[] values)
-        {
-            using NpgsqlConnection connection = Open();
-            using NpgsqlCommand command = Command(connection, sql, values);
-            command.ExecuteNonQuery();
-        }
-
-        private static NpgsqlConnection Open()
-        {
-            NpgsqlConnection connection = new NpgsqlConnection(AppConfig.GetConnectionString("MfConnectionString"));
-            connection.Open();
-            return connection;
-        }
-
-        private static NpgsqlCommand Command(NpgsqlConnection connection, string sql, object[] values)
-        {
-            NpgsqlCommand command = new NpgsqlCommand(sql, connection);
-            for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("p" + i, values[i] ?? DBNull.Value);
-            return command;
-        }
+        private static void Run(string sql, params object[] values) => Scalar(sql, values);
     }
 }
