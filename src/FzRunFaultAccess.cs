@@ -48,9 +48,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
                     }
                     else
                     {
-                        // Only this branch filters on the point number taken from the selector.
-                        // All other branches count point 0 rows, which are station-level faults.
-                        sql = "select fzno,  count(PointNo) as cishu ,addre from FzRunFault  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<=FaultTime and FaultTime <='" + endtime.ToString("yyyy-MM-dd HH:mm:ss") + "' and Addre=@Addre and FzNo=" + str[0] + "  and PointNo=" + str[1] + "  group by fzno,addre";
+                        sql = "select fzno,  count(PointNo) as cishu ,addre from FzRunFault  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<=FaultTime and FaultTime <='" + endtime.ToString("yyyy-MM-dd HH:mm:ss") + "' and Addre=@Addre and FzNo=" + str[0] + "  and PointNo=0  group by fzno,addre";
                     }
                 }
 
@@ -188,9 +186,9 @@ namespace IXVOTEC.MfMis.MfDataAccess
                 foreach (DataRow point in dt.Rows)
                 {
 
-                    // Rows are read oldest first, so the code below can use each fault's start
-                    // time as the end time of the next open fault.
-                    sql = "select * from FzRunFault  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<= FaultTime and FaultTime <='" + endtime.ToString("yyyy-MM-dd HH:mm:ss") + "'and fzno= " + point["FzNo"].ToString() + " and pointNo=" + point["PointNo"].ToString() + " and addre=@Addre order by FaultTime asc ";
+                    // Rows are read newest first, so the code below can use each fault's start
+                    // time as the end time of the open fault before it.
+                    sql = "select * from FzRunFault  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<= FaultTime and FaultTime <='" + endtime.ToString("yyyy-MM-dd HH:mm:ss") + "'and fzno= " + point["FzNo"].ToString() + " and pointNo=" + point["PointNo"].ToString() + " and addre=@Addre order by FaultTime desc ";
                     SqlDataAdapter sqlDa = new SqlDataAdapter(sql, sqlConnection);
                     sqlDa.SelectCommand.Parameters.AddWithValue("@Addre", point["addre"].ToString());
                     DataTable table = new DataTable();
@@ -281,14 +279,13 @@ namespace IXVOTEC.MfMis.MfDataAccess
                 connection.Open();  
 
                 SqlCommand Command = connection.CreateCommand();//创建一个SqlCommand对象
-                // The fault time is put into the SQL as text using DateTime.ToString(), which
-                // follows the current culture. It must match the stored FaultTime exactly, seconds
-                // included, for the row to be found.
-                Command.CommandText = "update FzRunFault set deal=@Deal where FzNo=@FzNo and PointNo=@PointNo and FaultTime='" + datetime.ToString() + "'";
+                // The fault time must match the stored FaultTime exactly for the row to be found.
+                Command.CommandText = "update FzRunFault set deal=@Deal where FzNo=@FzNo and PointNo=@PointNo and FaultTime=@FaultTime";
                 Command.CommandType = CommandType.Text;
                 Command.Parameters.Add("@Deal", SqlDbType.VarChar).Value = text;
                 Command.Parameters.AddWithValue("@FzNo", (object)fzno ?? DBNull.Value);
                 Command.Parameters.AddWithValue("@PointNo", (object)pointno ?? DBNull.Value);
+                Command.Parameters.Add("@FaultTime", SqlDbType.DateTime).Value = datetime;
                 // Returns true only when exactly one row was changed. Matching zero rows or
                 // several rows both give false.
                 if (Command.ExecuteNonQuery() == 1) { connection.Close(); return true; }

@@ -104,7 +104,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
                                 @"  ) union select fzno,pointno, Name, unit, Addre,'' as ArmType,'' as ArmRange,'' as CutRange,'' as Runstate, '-1' as v,faulttime as savet2,'' as savet from fzrunfault where  faulttime>='" + startime.ToString("yyyy-MM-dd HH:mm:ss")
                                 + "' and faulttime<=' " + endtime.ToString("yyyy-MM-dd HH:mm:ss") + "' and fzno= " + row["fzno"] + "  and  (PointNo=0 or  PointNo=" + row["PointNo"] +
                                 @"  ) union select  " + row["fzno"] + " as fzno, '' as pointno,'' as Name,'' as unit,'' as Addre,'' as ArmType,'' as ArmRange,'' as CutRange,'' as Runstate,'-1' as v,logtime as savet ,'' as savet2 from log  Where (logtime>='" + startime.ToString("yyyy-MM-dd HH:mm:ss")
-                                + "'and logtime<=' " + startime.ToString("yyyy-MM-dd HH:mm:ss") + "') and ( logcontent='启动监控') ) as c)  cc where pointno>0 order by savet2 ";
+                                + "'and logtime<=' " + endtime.ToString("yyyy-MM-dd HH:mm:ss") + "') and ( logcontent='启动监控') ) as c)  cc where pointno>0 order by savet2 ";
                         }
                         else
                         {
@@ -122,8 +122,8 @@ namespace IXVOTEC.MfMis.MfDataAccess
                             foreach (DataRow dr in MRTable.Rows)
                             {
                                 MR ms = new MR(Convert.ToInt32(dr["FzNo"] ?? 0), Convert.ToInt32(dr["PointNo"] ?? 0), Convert.ToString(dr["Name"] ?? ""), Convert.ToString(dr["unit"] ?? ""),
-                                    Convert.ToString(dr["Addre"] ?? ""), Convert.ToInt16(dr["ArmType"] ?? ""), Convert.ToSingle(dr["ArmRange"] ?? ""), Convert.ToSingle(dr["CutRange"] ?? 0),
-                                    Convert.ToSingle(dr["V"] ?? 0), Convert.ToInt32(dr["Runstate"] ?? 0), Convert.ToDateTime(dr["savet2"]));
+                                    Convert.ToString(dr["Addre"] ?? ""), Convert.ToInt16(Convert.IsDBNull(dr["ArmType"]) ? 0 : dr["ArmType"]), Convert.ToSingle(Convert.IsDBNull(dr["ArmRange"]) ? 0 : dr["ArmRange"]), Convert.ToSingle(Convert.IsDBNull(dr["CutRange"]) ? 0 : dr["CutRange"]),
+                                    Convert.ToSingle(Convert.IsDBNull(dr["V"]) ? 0 : dr["V"]), Convert.ToInt32(Convert.IsDBNull(dr["Runstate"]) ? 0 : dr["Runstate"]), Convert.ToDateTime(dr["savet2"]));
                                 mrInformation.Add(ms);
                             }
                             string key = "MC";
@@ -273,8 +273,9 @@ namespace IXVOTEC.MfMis.MfDataAccess
                     sqlda.Fill(CFR);
                     foreach (DataRow row in CFR.Rows)
                     {
-                        strSql = "select (Max(Qms)-Min(Qms)) as Qms ,(Max(Qps)-Min(Qps)) as Qps ,(Max(AddT)-Min(AddT)) as AddT ,Min(SaveT) as MinTime,Max(SaveT)  as MaxTime from CF_R   Where SaveT between '" + sTime.ToString() + "' and  '" + eTime.ToString() + "' and FzNo=" + row["FzNo"];
+                        strSql = "select (Max(Qms)-Min(Qms)) as Qms ,(Max(Qps)-Min(Qps)) as Qps ,(Max(AddT)-Min(AddT)) as AddT ,Min(SaveT) as MinTime,Max(SaveT)  as MaxTime from CF_R   Where SaveT between '" + sTime.ToString() + "' and  '" + eTime.ToString() + "' and FzNo=" + row["FzNo"] + " and Addre=@Addre";
                         SqlDataAdapter sqlda2 = new SqlDataAdapter(strSql, sqlconnect);
+                        sqlda2.SelectCommand.Parameters.AddWithValue("@Addre", row["Addre"].ToString());
                         DataTable Faultt = new DataTable();
                         sqlda2.Fill(Faultt);
                         if (Faultt.Rows.Count > 0)

@@ -70,9 +70,10 @@ namespace IXVOTEC.MfMis.MfDataAccess
                     foreach (DataRow row in datatable.Rows)
                      {
                          tempaddre = "";
+                         tempaddre2 = "";
+                         tempaddre3 = "";
 
-                         // An ArmType other than 1 to 3 leaves the limit strings from the previous
-                         // row, because only tempaddre is reset.
+                         // An ArmType other than 1 to 3 leaves the type and limit strings empty.
                          switch (Convert.ToInt32(row["ArmType"]))
                          {
                              case 1:
@@ -111,13 +112,13 @@ namespace IXVOTEC.MfMis.MfDataAccess
                 else
                 {
                     // Windows step forward by time minutes. For example, 08:00 to 09:00 with time
-                    // 15 queries up to 08:15, 08:30 and 08:45, and the last partial window is
+                    // 15 queries up to 08:15, 08:30, 08:45 and 09:00, and a last partial window is
                     // never queried. Zero or a negative time never advances, so the loop would not
                     // end.
                     DateTime m_time = startime.AddMinutes(time);
 
 
-                    while (m_time < endtime)
+                    while (m_time <= endtime)
                         {
 
                             if (fznoAndpointNo.Equals("---全部---"))
@@ -161,15 +162,19 @@ namespace IXVOTEC.MfMis.MfDataAccess
                             foreach (DataRow row in datatable.Rows)
                             {
                                  tempaddre = "";
+                                 tempaddre2 = "";
+                                 tempaddre3 = "";
                                 // Finds the record holding the window maximum, which supplies its
                                 // time, name, unit, address and limits. Rows[0] takes the first
-                                // match when the maximum repeats.
+                                // match when the maximum repeats. A group with no maximum or no
+                                // minimum (all values null) has no record to show and is skipped.
                                 SqlDataAdapter adap2 = new SqlDataAdapter("select  * from MTj_" + startime.Year.ToString() + startime.Month.ToString("00") + "  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<= SaveT and SaveT <='" + m_time.ToString() + "' and FzNo= @FzNo and PointNo=@PointNo and Maxv=@MaxV", con);
                                 adap2.SelectCommand.Parameters.AddWithValue("@FzNo", row["FzNo"]);
                                 adap2.SelectCommand.Parameters.AddWithValue("@PointNo", row["PointNo"]);
                                 adap2.SelectCommand.Parameters.AddWithValue("@MaxV", row["max1"]);
                                 DataTable datatable2 = new DataTable();
                                 adap2.Fill(datatable2);
+                                if (datatable2.Rows.Count == 0) continue;
                                 DataRow row2 = datatable2.Rows[0];
                                 adap2.Dispose();
 
@@ -181,6 +186,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
                                 adap3.SelectCommand.Parameters.AddWithValue("@MinV", row["min1"]);
                                 DataTable datatable3 = new DataTable();
                                 adap3.Fill(datatable3);
+                                if (datatable3.Rows.Count == 0) continue;
                                 DataRow row3 = datatable3.Rows[0];
                                 adap3.Dispose();
 

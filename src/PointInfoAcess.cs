@@ -31,9 +31,9 @@ namespace IXVOTEC.MfMis.MfDataAccess
                     {
                         // The SetFz row holds one pair of columns per point: "P{n}C" for the type
                         // code and "P{n}A" for the address. For example, point 5 reads P5C and
-                        // P5A. If there are several rows, the last one wins. If there are none,
-                        // Type stays 0.
-                        Type = Convert.ToInt16(r["P" + pointno + "C"]);
+                        // P5A. If there are several rows, the last one wins. If there are none, or
+                        // the point has no type code, Type stays 0.
+                        Type = Convert.ToInt16(Convert.IsDBNull(r["P" + pointno + "C"]) ? 0 : r["P" + pointno + "C"]);
                         Addr = r["P" + pointno + "A"].ToString();//地址
                     }
                 }
@@ -50,11 +50,10 @@ namespace IXVOTEC.MfMis.MfDataAccess
                     {
                         foreach (DataRow p in tableS.Rows)
                         {
-                            // A DataRow field is DBNull rather than null, so these null checks
-                            // never pick 0. A DBNull in a numeric column throws from Convert.
-                            Point_Info point_info = new Point_Info(fzno, pointno, Convert.ToString(p["name"] == null ? 0 : p["name"]), Convert.ToString(p["UnitS"] == null ? 0 : p["UnitS"]), Addr, Convert.ToDouble(p["MaxS"] == null ? 0 : p["MaxS"]), Convert.ToDouble(p["MinS"] == null ? 0 : p["MinS"]), Convert.ToDouble(p["ArmS"] == null ? 0 : p["ArmS"]),
-                              Convert.ToDouble(p["ArmRemove"] == null ? 0 : p["ArmRemove"]), Convert.ToDouble(p["CutS"] == null ? 0 : p["CutS"]),
-                              Convert.ToDouble(p["CutRemove"] == null ? 0 : p["CutRemove"]), Convert.ToDouble(p["ErrorRang"] == null ? 0 : p["ErrorRang"]), Convert.ToInt16(p["ArmSUorL"] == null ? 0 : p["ArmSUorL"]), "", "");
+                            // A DBNull in a numeric column gives 0.
+                            Point_Info point_info = new Point_Info(fzno, pointno, Convert.ToString(p["name"] == null ? 0 : p["name"]), Convert.ToString(p["UnitS"] == null ? 0 : p["UnitS"]), Addr, Convert.ToDouble(Convert.IsDBNull(p["MaxS"]) ? 0 : p["MaxS"]), Convert.ToDouble(Convert.IsDBNull(p["MinS"]) ? 0 : p["MinS"]), Convert.ToDouble(Convert.IsDBNull(p["ArmS"]) ? 0 : p["ArmS"]),
+                              Convert.ToDouble(Convert.IsDBNull(p["ArmRemove"]) ? 0 : p["ArmRemove"]), Convert.ToDouble(Convert.IsDBNull(p["CutS"]) ? 0 : p["CutS"]),
+                              Convert.ToDouble(Convert.IsDBNull(p["CutRemove"]) ? 0 : p["CutRemove"]), Convert.ToDouble(Convert.IsDBNull(p["ErrorRang"]) ? 0 : p["ErrorRang"]), Convert.ToInt16(Convert.IsDBNull(p["ArmSUorL"]) ? 0 : p["ArmSUorL"]), "", "");
                             Points.Add(point_info);
 
                         }
@@ -73,7 +72,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
                             // Switch-type points have no range or alarm values, so those are
                             // passed as zeros. The alarm type and the two state labels come from
                             // the row.
-                            Point_Info point_info = new Point_Info(fzno, pointno, Convert.ToString(p["name"] == null ? 0 : p["name"]), "", Addr, 0, 0, 0, 0, 0, 0, 0, Convert.ToInt16(p["armtype"]), Convert.ToString(p["state0"]), Convert.ToString(p["state1"]));
+                            Point_Info point_info = new Point_Info(fzno, pointno, Convert.ToString(p["name"] == null ? 0 : p["name"]), "", Addr, 0, 0, 0, 0, 0, 0, 0, Convert.ToInt16(Convert.IsDBNull(p["armtype"]) ? 0 : p["armtype"]), Convert.ToString(p["state0"]), Convert.ToString(p["state1"]));
                             Points.Add(point_info);
 
                         }
@@ -89,7 +88,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
                     {
                         foreach (DataRow p in tableS.Rows)
                         {
-                            Point_Info point_info = new Point_Info(fzno, pointno, Convert.ToString(p["name"] == null ? 0 : p["name"]), "", Addr, 0, 0, 0, 0, 0, 0, 0, Convert.ToInt16(p["armtype"]), Convert.ToString(p["state0"]), Convert.ToString(p["state1"]));
+                            Point_Info point_info = new Point_Info(fzno, pointno, Convert.ToString(p["name"] == null ? 0 : p["name"]), "", Addr, 0, 0, 0, 0, 0, 0, 0, Convert.ToInt16(Convert.IsDBNull(p["armtype"]) ? 0 : p["armtype"]), Convert.ToString(p["state0"]), Convert.ToString(p["state1"]));
                             Points.Add(point_info);
 
                         }

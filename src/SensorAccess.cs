@@ -27,21 +27,20 @@ namespace IXVOTEC.MfMis.MfDataAccess
                     foreach (DataRow row in dt.Rows)
                     {
                  
-                        // Hashtable.Add throws when a key is already present. Two columns of one
-                        // row with the same text, or a value repeated across rows, end the call
-                        // with an exception. A DBNull value turns into "" through ToString.
-                        realHashtable.Add(row["Portcode"].ToString(), row);
-                        realHashtable.Add(row["TypeCode"].ToString(), row);
-                        realHashtable.Add(row["name"].ToString(), row);
-                        realHashtable.Add(row["UnitS"].ToString(), row);
-                        realHashtable.Add(row["MaxS"].ToString(), row);
-                        realHashtable.Add(row["MinS"].ToString(), row);
-                        realHashtable.Add(row["ArmSUorL"].ToString(), row);
-                        realHashtable.Add(row["ArmS"].ToString(), row);
-                        realHashtable.Add(row["CutS"].ToString(), row);
-                        realHashtable.Add(row["CutRemove"].ToString(), row);
-                        realHashtable.Add(row["ErrorRang"].ToString(), row);
-                        realHashtable.Add(row["ArmRemove"].ToString(), row);
+                        // A value repeated in the row or across rows keeps the row stored last
+                        // under it. A DBNull value turns into "" through ToString.
+                        realHashtable[row["Portcode"].ToString()] = row;
+                        realHashtable[row["TypeCode"].ToString()] = row;
+                        realHashtable[row["name"].ToString()] = row;
+                        realHashtable[row["UnitS"].ToString()] = row;
+                        realHashtable[row["MaxS"].ToString()] = row;
+                        realHashtable[row["MinS"].ToString()] = row;
+                        realHashtable[row["ArmSUorL"].ToString()] = row;
+                        realHashtable[row["ArmS"].ToString()] = row;
+                        realHashtable[row["CutS"].ToString()] = row;
+                        realHashtable[row["CutRemove"].ToString()] = row;
+                        realHashtable[row["ErrorRang"].ToString()] = row;
+                        realHashtable[row["ArmRemove"].ToString()] = row;
 
                     }
                 }
@@ -69,15 +68,14 @@ namespace IXVOTEC.MfMis.MfDataAccess
                    foreach (DataRow row in dt.Rows)
                    {
 
-                       // The same duplicate-key rule applies here. Columns that often hold
-                       // repeated values, such as state0, state1 and armtype, make Add throw once
-                       // a second row reuses a value.
-                       realHashtable.Add(row["Portcode"].ToString(), row);
-                       realHashtable.Add(row["TypeCode"].ToString(), row);
-                       realHashtable.Add(row["name"].ToString(), row);
-                       realHashtable.Add(row["state0"].ToString(), row);
-                       realHashtable.Add(row["state1"].ToString(), row);
-                       realHashtable.Add(row["armtype"].ToString(), row);
+                       // The same rule applies here to values that rows often share, such as
+                       // state0, state1 and armtype.
+                       realHashtable[row["Portcode"].ToString()] = row;
+                       realHashtable[row["TypeCode"].ToString()] = row;
+                       realHashtable[row["name"].ToString()] = row;
+                       realHashtable[row["state0"].ToString()] = row;
+                       realHashtable[row["state1"].ToString()] = row;
+                       realHashtable[row["armtype"].ToString()] = row;
 
                    }
                }
@@ -102,13 +100,13 @@ namespace IXVOTEC.MfMis.MfDataAccess
                    foreach (DataRow row in dt.Rows)
                    {
 
-                       // Add throws on any repeated key, exactly as in the two methods above.
-                       realHashtable.Add(row["Portcode"].ToString(), row);
-                       realHashtable.Add(row["TypeCode"].ToString(), row);
-                       realHashtable.Add(row["name"].ToString(), row);
-                       realHashtable.Add(row["state0"].ToString(), row);
-                       realHashtable.Add(row["state1"].ToString(), row);
-                       realHashtable.Add(row["armtype"].ToString(), row);
+                       // A repeated value keeps the row stored last, exactly as in the two methods above.
+                       realHashtable[row["Portcode"].ToString()] = row;
+                       realHashtable[row["TypeCode"].ToString()] = row;
+                       realHashtable[row["name"].ToString()] = row;
+                       realHashtable[row["state0"].ToString()] = row;
+                       realHashtable[row["state1"].ToString()] = row;
+                       realHashtable[row["armtype"].ToString()] = row;
 
                    }
                }

@@ -78,8 +78,8 @@ namespace IXVOTEC.MfMis.MfDataAccess
         public Hashtable GetRelatingAndSensorname()
         {
 
-            // These two values carry over between rows. A row whose lookup finds nothing, or whose
-            // code matches no branch, keeps the type and address of the previous row.
+            // These two values are cleared for each row. A row whose lookup finds nothing, or whose
+            // code matches no branch, gets an empty type and address.
             string temptype = "";
             string tempaddre = "";
             Hashtable re = new Hashtable();
@@ -102,7 +102,9 @@ namespace IXVOTEC.MfMis.MfDataAccess
                             // name or any failure in the lookups is swallowed by the catch,
                             // dropping that row.
                             if (Convert.IsDBNull(row2["UnitName"])) continue;
-                            if (row2["UnitName"] == "" || row2["UnitCode"].ToString() == "")
+                            temptype = "";
+                            tempaddre = "";
+                            if (row2["UnitName"].ToString() == "" || row2["UnitCode"].ToString() == "")
                             {
                                 temptype = "";
                             }
@@ -128,7 +130,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
                                                 foreach (DataRow row in table.Rows)
                                                 {
                                                     // An fztype other than 0 or 1 leaves temptype
-                                                    // unchanged while the address is still taken.
+                                                    // empty while the address is still taken.
                                                     if (Convert.ToInt32(row["fztype"]) == 0)
                                                     {
                                                         temptype = "监控分站"; 
@@ -194,7 +196,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
                                         break;
                                     case "L":
                                         // Characters 2 and 3 of an "L" code give the pipe level.
-                                        // Any other value leaves temptype as it was, but the
+                                        // Any other value leaves temptype empty, but the
                                         // address is still looked up by the full code.
                                         switch (row2["UnitCode"].ToString().Substring(1, 2))
                                         {
@@ -280,8 +282,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
         }
     }
 /// <summary>
-/// Empties the whole table. The result is true only when exactly one row existed, so an emptied
-/// table of several rows still reports false.
+/// Empties the whole table. The result is true whenever the delete ran, whatever the number of rows.
 /// </summary>
 public bool delAllUnitRelating()
     {
@@ -292,7 +293,7 @@ public bool delAllUnitRelating()
             SqlCommand comm = con.CreateCommand();
             comm.CommandText = "delete from  UnitRelating";
             comm.CommandType = CommandType.Text;
-            if (comm.ExecuteNonQuery() == 1)
+            if (comm.ExecuteNonQuery() >= 0)
             {
                 con.Close();
                 return true;

@@ -40,11 +40,12 @@ namespace IXVOTEC.MfMis.MfDataAccess.Tests
 
             Assert.Equal(new[] { "4", "5" }, faults.GetFzData(At(0), At(12), All, "城西").Keys.Select(k => k.Split('号')[0]));
             Assert.StartsWith("4号分站  通讯故障1次，累计持续00时00分05秒", Assert.Single(faults.GetFzData(At(0), At(12), "P0400", All)).Key);
+            Assert.StartsWith("3号分站  通讯故障1次，累计持续01时00分00秒", Assert.Single(faults.GetFzData(At(0), At(12), "P0305", "城东")).Key);
             Assert.Empty(faults.GetFzData(At(0), At(12), "", All));
         }
 
         [Fact]
-        public void GetFzPointData_summarises_each_sensor_of_a_station_with_its_range_and_line_faults()
+        public void GetFzPointData_summarises_each_sensor_of_a_station_with_an_open_fault_counted_to_the_next_fault()
         {
             Insert("FzRunFault", Faults, 3, 5, "压力", "城东", "断线", At(8), null);
             Insert("FzRunFault", Faults, 3, 5, "压力", "城东", "超量程", At(9), At(9, 5));
@@ -55,8 +56,8 @@ namespace IXVOTEC.MfMis.MfDataAccess.Tests
             Hashtable station = Assert.Single(faults.GetFzPointData(At(0), At(12), All, All), e => e.Key == "3").Value;
 
             Assert.Equal(2, station.Count);
-            var list = (List<FzRunFault>)station["P0305传感器故障3次，累计持续04时15分00秒。欠量程1次，超量程1次，断线1次。未恢复故障1次。"];
-            Assert.Equal(new[] { "5", "5", "5" }, list.Select(f => f.PointNo));
+            var list = (List<FzRunFault>)station["P0305传感器故障3次，累计持续01时15分00秒。欠量程1次，超量程1次，断线1次。未恢复故障1次。"];
+            Assert.Equal(new[] { ("5", "00时10分00秒"), ("5", "00时05分00秒"), ("5", "01时00分00秒") }, list.Select(f => (f.PointNo, f.Duration)));
             Assert.True(station.ContainsKey("P0306传感器故障1次，累计持续00时00分01秒。欠量程0次，超量程0次，断线1次。未恢复故障0次。"));
         }
 
@@ -76,10 +77,10 @@ namespace IXVOTEC.MfMis.MfDataAccess.Tests
         [Fact]
         public void SetFzData_stores_the_deal_on_the_fault_of_that_exact_time()
         {
-            Insert("FzRunFault", Faults, 3, 5, "压力", "城东", "断线", At(8, 0, 30), null);
+            Insert("FzRunFault", Faults, 3, 5, "压力", "城东", "断线", At(8, 0, 30).AddMilliseconds(250), null);
 
             Assert.False(faults.SetFzData(At(8), "3", "5", "已处理"));
-            Assert.True(faults.SetFzData(At(8, 0, 30), "3", "5", "已处理"));
+            Assert.True(faults.SetFzData(At(8, 0, 30).AddMilliseconds(250), "3", "5", "已处理"));
             Assert.Equal("已处理", Scalar("select Deal from FzRunFault"));
         }
 

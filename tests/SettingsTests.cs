@@ -59,7 +59,7 @@ namespace IXVOTEC.MfMis.MfDataAccess.Tests
         }
 
         [Fact]
-        public void GetPointInfo_reads_the_settings_table_of_the_point_number_with_the_station_address()
+        public void GetPointInfo_reads_the_settings_table_of_the_point_number_with_the_station_address_and_zeros_for_unset_values()
         {
             Clear("SetFz", "SetS", "SetOnoff", "SetC");
             Insert("SetFz", "FzNo, P5C, P5A, P12C, P12A, P18C, P18A", 1, 10, "进口", 20, "门", 10, "切断阀");
@@ -76,10 +76,20 @@ namespace IXVOTEC.MfMis.MfDataAccess.Tests
             Assert.Equal(("压力", "MPa", "进口", 1.6, 1.2, 1), (analog.Name, analog.Unit, analog.Addre, analog.MaxS, analog.ArmS, analog.ArmType));
             Assert.Equal(("门禁", "门", "开"), (onoff.Name, onoff.Addre, onoff.State1));
             Assert.Equal(("阀位", "切断阀", 2), (control.Name, control.Addre, control.ArmType));
+
+            // Unset settings: a point with no type code, and settings rows with nulls in their number columns.
+            Insert("SetFz", "FzNo, P5C, P13C", 2, 11, 21);
+            Insert("SetS", "TypeCode, Name", 11, "温度");
+            Insert("SetOnoff", "TypeCode, Name", 21, "烟感");
+            Assert.Empty(access.GetPointInfo(1, 6));
+            Point_Info unsetAnalog = Assert.Single(access.GetPointInfo(2, 5));
+            Point_Info unsetOnoff = Assert.Single(access.GetPointInfo(2, 13));
+            Assert.Equal(("温度", 0.0, 0), (unsetAnalog.Name, unsetAnalog.MaxS, unsetAnalog.ArmType));
+            Assert.Equal(("烟感", 0), (unsetOnoff.Name, unsetOnoff.ArmType));
         }
 
         [Fact]
-        public void Sensor_tables_find_each_row_under_each_of_its_column_values()
+        public void Sensor_tables_find_each_row_under_each_of_its_column_values_also_when_values_repeat()
         {
             Clear("SetS", "SetOnoff", "SetC");
             Insert("SetS", "Portcode, TypeCode, Name, UnitS, MaxS, MinS, ArmSUorL, ArmS, CutS, CutRemove, ErrorRang, ArmRemove",
@@ -91,6 +101,15 @@ namespace IXVOTEC.MfMis.MfDataAccess.Tests
             AssertKeyed(access.getSetS(), "1", "10", "压力", "MPa", "1.6", "0.1", "2", "1.2", "1.4", "1.3", "0.05", "1.1");
             AssertKeyed(access.getSetOnoff(), "2", "20", "门禁", "关", "开", "1");
             AssertKeyed(access.SetC(), "3", "30", "阀位", "断", "通", "2");
+
+            // A second row that repeats values of the first, and a row with two equal columns.
+            Insert("SetS", "Portcode, TypeCode, Name, UnitS, MaxS, MinS", 4, 11, "差压", "MPa", 1.6, 1.6);
+            Insert("SetOnoff", "Portcode, TypeCode, Name, State0, State1, ArmType", 5, 21, "烟感", "关", "开", 1);
+            Insert("SetC", "Portcode, TypeCode, Name, State0, State1, ArmType", 6, 31, "阀门", "断", "通", 2);
+            Hashtable sets = access.getSetS();
+            Assert.Equal(new object[] { "压力", "差压" }, new[] { ((DataRow)sets["10"])["Name"], ((DataRow)sets["11"])["Name"] });
+            Assert.Equal("烟感", ((DataRow)access.getSetOnoff()["21"])["Name"]);
+            Assert.Equal("阀门", ((DataRow)access.SetC()["31"])["Name"]);
         }
 
         private static void AssertKeyed(Hashtable table, params string[] keys)
