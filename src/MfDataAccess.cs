@@ -128,7 +128,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
                             }
                             string key = "MC";
                             hsMr.Add(key, mrInformation);
-                            mrData.Add(row["FzNo"].ToString() + "-" + row["PointNo"].ToString(), hsMr);
+                            mrData[row["FzNo"].ToString() + "-" + row["PointNo"].ToString()] = hsMr;
                         }
                     }
                 }
@@ -248,11 +248,11 @@ namespace IXVOTEC.MfMis.MfDataAccess
                     {
                         if (address.Equals("---全部---") == true)//全部时间地点查询
                         {
-                            strSql = "select FzNo,Addre,Count(FzNo) CiShu  from CF_R    Where SaveT between '" + sTime.ToString() + "'and '" + eTime.ToString() + "' Group By FzNo,Addre";
+                            strSql = "select FzNo,Addre,Count(FzNo) CiShu  from CF_R    Where SaveT between @sTime and @eTime Group By FzNo,Addre";
                         }
                         else//全部时间指定地点查询
                         {
-                            strSql = "select  FzNo,Addre,Count(FzNo) CiShu   from CF_R   Where SaveT between '" + sTime.ToString() + "'and '" + eTime.ToString() + "' and Addre=@Addre Group By FzNo,Addre";
+                            strSql = "select  FzNo,Addre,Count(FzNo) CiShu   from CF_R   Where SaveT between @sTime and @eTime and Addre=@Addre Group By FzNo,Addre";
 
                         }
                     }
@@ -260,22 +260,26 @@ namespace IXVOTEC.MfMis.MfDataAccess
                     {
                         if (address.Equals("---全部---") == true)//全部时间指定分站号
                         {
-                            strSql = "select  FzNo,Addre,Count(FzNo) CiShu   from CF_R  Where SaveT between '" + sTime.ToString() + "'and '" + eTime.ToString() + "' and FzNo=" + Convert.ToInt16(fzno.Substring(1, 2)) + " Group By FzNo,Addre";
+                            strSql = "select  FzNo,Addre,Count(FzNo) CiShu   from CF_R  Where SaveT between @sTime and @eTime and FzNo=" + Convert.ToInt16(fzno.Substring(1, 2)) + " Group By FzNo,Addre";
                         }
                         else
                         {
-                            strSql = "select  FzNo,Addre,Count(FzNo) CiShu   from CF_R   Where SaveT between '" + sTime.ToString() + "'and '" + eTime.ToString() + "' and Addre=@Addre and FzNo=" + Convert.ToInt16(fzno.Substring(1, 2)) + " Group By FzNo,Addre";
+                            strSql = "select  FzNo,Addre,Count(FzNo) CiShu   from CF_R   Where SaveT between @sTime and @eTime and Addre=@Addre and FzNo=" + Convert.ToInt16(fzno.Substring(1, 2)) + " Group By FzNo,Addre";
                         }
                     }
                     SqlDataAdapter sqlda = new SqlDataAdapter(strSql, sqlconnect);
                     sqlda.SelectCommand.Parameters.AddWithValue("@Addre", address);
+                    sqlda.SelectCommand.Parameters.AddWithValue("@sTime", sTime);
+                    sqlda.SelectCommand.Parameters.AddWithValue("@eTime", eTime);
                     DataTable CFR = new DataTable();
                     sqlda.Fill(CFR);
                     foreach (DataRow row in CFR.Rows)
                     {
-                        strSql = "select (Max(Qms)-Min(Qms)) as Qms ,(Max(Qps)-Min(Qps)) as Qps ,(Max(AddT)-Min(AddT)) as AddT ,Min(SaveT) as MinTime,Max(SaveT)  as MaxTime from CF_R   Where SaveT between '" + sTime.ToString() + "' and  '" + eTime.ToString() + "' and FzNo=" + row["FzNo"] + " and Addre=@Addre";
+                        strSql = "select (Max(Qms)-Min(Qms)) as Qms ,(Max(Qps)-Min(Qps)) as Qps ,(Max(AddT)-Min(AddT)) as AddT ,Min(SaveT) as MinTime,Max(SaveT)  as MaxTime from CF_R   Where SaveT between @sTime and @eTime and FzNo=" + row["FzNo"] + " and Addre=@Addre";
                         SqlDataAdapter sqlda2 = new SqlDataAdapter(strSql, sqlconnect);
                         sqlda2.SelectCommand.Parameters.AddWithValue("@Addre", row["Addre"].ToString());
+                        sqlda2.SelectCommand.Parameters.AddWithValue("@sTime", sTime);
+                        sqlda2.SelectCommand.Parameters.AddWithValue("@eTime", eTime);
                         DataTable Faultt = new DataTable();
                         sqlda2.Fill(Faultt);
                         if (Faultt.Rows.Count > 0)

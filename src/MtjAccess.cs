@@ -78,13 +78,13 @@ namespace IXVOTEC.MfMis.MfDataAccess
                          {
                              case 1:
                                  tempaddre = "上限";
-                                 tempaddre2 = Convert.ToDouble(row["ArmRange"] ?? 0).ToString();
-                                 tempaddre3 = Convert.ToDouble(row["CutRange"] ?? 0).ToString();
+                                 tempaddre2 = Convert.ToDouble(Convert.IsDBNull(row["ArmRange"]) ? 0 : row["ArmRange"]).ToString();
+                                 tempaddre3 = Convert.ToDouble(Convert.IsDBNull(row["CutRange"]) ? 0 : row["CutRange"]).ToString();
                                  break;
                              case 2:
                                  tempaddre = "下限";
-                                 tempaddre2 = Convert.ToDouble(row["ArmRange"] ?? 0).ToString();
-                                 tempaddre3 = Convert.ToDouble(row["CutRange"] ?? 0).ToString();
+                                 tempaddre2 = Convert.ToDouble(Convert.IsDBNull(row["ArmRange"]) ? 0 : row["ArmRange"]).ToString();
+                                 tempaddre3 = Convert.ToDouble(Convert.IsDBNull(row["CutRange"]) ? 0 : row["CutRange"]).ToString();
                                  break;
                              case 3:
                                  tempaddre = "不报警";
@@ -125,15 +125,13 @@ namespace IXVOTEC.MfMis.MfDataAccess
                             {
                                 if (address.Equals("---全部---"))
                                 {
-                                       // Window ends are built with m_time.ToString(), which
-                                       // follows the current culture, while window starts use the
-                                       // fixed yyyy-MM-dd format. The server must be able to parse
-                                       // both.
-                                       m_strsql = "select fzno ,pointno ,max(maxv) as max1,min(minv) as min1 ,avg(avgv) as avg1 from MTj_" + startime.Year.ToString() + startime.Month.ToString("00") + "  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<=SaveT and SaveT <='" + m_time.ToString() + "'  group by fzno ,pointno";
+                                       // Window ends go as the parameter @MTime, while window
+                                       // starts use the fixed yyyy-MM-dd format.
+                                       m_strsql = "select fzno ,pointno ,max(maxv) as max1,min(minv) as min1 ,avg(avgv) as avg1 from MTj_" + startime.Year.ToString() + startime.Month.ToString("00") + "  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<=SaveT and SaveT <=@MTime  group by fzno ,pointno";
                                 }
                                 else
                                 {
-                                     m_strsql = "select fzno ,pointno ,max(maxv) as max1,min(minv) as min1 ,avg(avgv) as avg1 from MTj_" + startime.Year.ToString() + startime.Month.ToString("00") + "  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<=SaveT and SaveT <='" + m_time.ToString() + "' and Addre=@Addre group by fzno ,pointno";
+                                     m_strsql = "select fzno ,pointno ,max(maxv) as max1,min(minv) as min1 ,avg(avgv) as avg1 from MTj_" + startime.Year.ToString() + startime.Month.ToString("00") + "  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<=SaveT and SaveT <=@MTime and Addre=@Addre group by fzno ,pointno";
                                 }
                             }
                             else
@@ -141,17 +139,18 @@ namespace IXVOTEC.MfMis.MfDataAccess
                                 if (address.Equals("---全部---"))
                                 {
 
-                                     m_strsql = "select fzno ,pointno ,max(maxv) as max1,min(minv) as min1 ,avg(avgv) as avg1 from MTj_" + startime.Year.ToString() + startime.Month.ToString("00") + "  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<=SaveT and SaveT<='" + m_time.ToString() + "' and FzNo=@FzNo  and PointNo=@PointNo group by fzno ,pointno";
+                                     m_strsql = "select fzno ,pointno ,max(maxv) as max1,min(minv) as min1 ,avg(avgv) as avg1 from MTj_" + startime.Year.ToString() + startime.Month.ToString("00") + "  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<=SaveT and SaveT<=@MTime and FzNo=@FzNo  and PointNo=@PointNo group by fzno ,pointno";
 
                                 }
                                 else
                                 {
-                                     m_strsql = "select fzno ,pointno ,max(maxv) as max1,min(minv) as min1 ,avg(avgv) as avg1 from MTj_" + startime.Year.ToString() + startime.Month.ToString("00") + "  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<=SaveT and SaveT <='" + m_time.ToString() + "' and Addre=@Addre and FzNo=@FzNo  and PointNo=@PointNo group by fzno ,pointno";
+                                     m_strsql = "select fzno ,pointno ,max(maxv) as max1,min(minv) as min1 ,avg(avgv) as avg1 from MTj_" + startime.Year.ToString() + startime.Month.ToString("00") + "  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<=SaveT and SaveT <=@MTime and Addre=@Addre and FzNo=@FzNo  and PointNo=@PointNo group by fzno ,pointno";
 
                                 }
                             }   
                             SqlDataAdapter adap = new SqlDataAdapter(m_strsql, con);
                             adap.SelectCommand.Parameters.AddWithValue("@Addre", address);
+                            adap.SelectCommand.Parameters.AddWithValue("@MTime", m_time);
                             if (!fznoAndpointNo.Equals("---全部---"))
                             {
                                 adap.SelectCommand.Parameters.AddWithValue("@FzNo", fznoAndpointNo.Substring(1, 2));
@@ -168,10 +167,11 @@ namespace IXVOTEC.MfMis.MfDataAccess
                                 // time, name, unit, address and limits. Rows[0] takes the first
                                 // match when the maximum repeats. A group with no maximum or no
                                 // minimum (all values null) has no record to show and is skipped.
-                                SqlDataAdapter adap2 = new SqlDataAdapter("select  * from MTj_" + startime.Year.ToString() + startime.Month.ToString("00") + "  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<= SaveT and SaveT <='" + m_time.ToString() + "' and FzNo= @FzNo and PointNo=@PointNo and Maxv=@MaxV", con);
+                                SqlDataAdapter adap2 = new SqlDataAdapter("select  * from MTj_" + startime.Year.ToString() + startime.Month.ToString("00") + "  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<= SaveT and SaveT <=@MTime and FzNo= @FzNo and PointNo=@PointNo and Maxv=@MaxV", con);
                                 adap2.SelectCommand.Parameters.AddWithValue("@FzNo", row["FzNo"]);
                                 adap2.SelectCommand.Parameters.AddWithValue("@PointNo", row["PointNo"]);
                                 adap2.SelectCommand.Parameters.AddWithValue("@MaxV", row["max1"]);
+                                adap2.SelectCommand.Parameters.AddWithValue("@MTime", m_time);
                                 DataTable datatable2 = new DataTable();
                                 adap2.Fill(datatable2);
                                 if (datatable2.Rows.Count == 0) continue;
@@ -180,10 +180,11 @@ namespace IXVOTEC.MfMis.MfDataAccess
 
                                 // A separate query finds the record holding the window minimum,
                                 // which supplies MinV and MinT.
-                                SqlDataAdapter adap3 = new SqlDataAdapter("select  * from MTj_" + startime.Year.ToString() + startime.Month.ToString("00") + "  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<= SaveT and SaveT <='" + m_time.ToString() + "' and FzNo= @FzNo and PointNo=@PointNo and MinV=@MinV", con);
+                                SqlDataAdapter adap3 = new SqlDataAdapter("select  * from MTj_" + startime.Year.ToString() + startime.Month.ToString("00") + "  Where '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'<= SaveT and SaveT <=@MTime and FzNo= @FzNo and PointNo=@PointNo and MinV=@MinV", con);
                                 adap3.SelectCommand.Parameters.AddWithValue("@FzNo", row["FzNo"]);
                                 adap3.SelectCommand.Parameters.AddWithValue("@PointNo", row["PointNo"]);
                                 adap3.SelectCommand.Parameters.AddWithValue("@MinV", row["min1"]);
+                                adap3.SelectCommand.Parameters.AddWithValue("@MTime", m_time);
                                 DataTable datatable3 = new DataTable();
                                 adap3.Fill(datatable3);
                                 if (datatable3.Rows.Count == 0) continue;
@@ -194,13 +195,13 @@ namespace IXVOTEC.MfMis.MfDataAccess
                                 {
                                     case 1:
                                         tempaddre = "上限";
-                                        tempaddre2 = Convert.ToDouble(row2["ArmRange"] ?? 0).ToString();
-                                        tempaddre3 = Convert.ToDouble(row2["CutRange"] ?? 0).ToString();
+                                        tempaddre2 = Convert.ToDouble(Convert.IsDBNull(row2["ArmRange"]) ? 0 : row2["ArmRange"]).ToString();
+                                        tempaddre3 = Convert.ToDouble(Convert.IsDBNull(row2["CutRange"]) ? 0 : row2["CutRange"]).ToString();
                                         break;
                                     case 2:
                                         tempaddre = "下限";
-                                        tempaddre2 = Convert.ToDouble(row2["ArmRange"] ?? 0).ToString();
-                                        tempaddre3 = Convert.ToDouble(row2["CutRange"] ?? 0).ToString();
+                                        tempaddre2 = Convert.ToDouble(Convert.IsDBNull(row2["ArmRange"]) ? 0 : row2["ArmRange"]).ToString();
+                                        tempaddre3 = Convert.ToDouble(Convert.IsDBNull(row2["CutRange"]) ? 0 : row2["CutRange"]).ToString();
                                         break;
                                     case 3:
                                         tempaddre = "不报警";
