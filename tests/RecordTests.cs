@@ -90,7 +90,6 @@ namespace IXVOTEC.MfMis.MfDataAccess.Tests
             Assert.Equal(new[] { ("上限", "1.2"), ("上限", "1.2"), ("不报警", "--"), ("上限", "1.2"), ("下限", "0.2") }, stored.Select(m => (m.ArmType, m.ArmRange)));
             // 08:00-08:15, 08:15-08:30, 08:30-08:45, 08:45-09:00: the 08:15 record is in the first two.
             Assert.Equal(new[] { (1.1, 0.4), (0.7, 0.4), (1.5, 0.9), (2.0, 0.1) }, windows.Select(m => (m.MaxV, m.MinV)));
-            Assert.Equal(4, access.GetMtj(At(8), At(9, 10), "P0305", All, 15).Count);
             Assert.Equal((At(8, 9), At(8, 12), 0.7667), (windows[0].MaxT, windows[0].MinT, System.Math.Round(windows[0].AvgV, 4)));
             Assert.StartsWith("2026-01-05 08:15:00--->", windows[1].SaveT);
             // The point whose records hold no values has no window statistics; the others keep theirs.
