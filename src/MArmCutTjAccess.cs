@@ -16,7 +16,6 @@ namespace IXVOTEC.MfMis.MfDataAccess
 		{
 			string armType = "";
 			Hashtable hashtable = new Hashtable();
-			Hashtable result;
 			try
 			{
 				using (SqlConnection sqlConnection = new SqlConnection(AppConfig.GetConnectionString("MfConnectionString")))
@@ -179,12 +178,12 @@ namespace IXVOTEC.MfMis.MfDataAccess
 									// With a null NormalT, Convert.ToDateTime throws here, after
 									// the record was already added and counted. That event then
 									// contributes no duration.
-									TimeSpan value = new TimeSpan(Convert.ToDateTime(detailRow["NormalT"]).Ticks);
-									TimeSpan value2 = new TimeSpan(Convert.ToDateTime(detailRow["T"]).Ticks);
+									TimeSpan normalTime = new TimeSpan(Convert.ToDateTime(detailRow["NormalT"]).Ticks);
+									TimeSpan eventTime = new TimeSpan(Convert.ToDateTime(detailRow["T"]).Ticks);
 									// Duration() makes the span positive whatever the order of T
 									// and NormalT. Each span is rounded to whole seconds before it
 									// is summed.
-									TimeSpan duration = value2.Subtract(value).Duration();
+									TimeSpan duration = eventTime.Subtract(normalTime).Duration();
 									totalSeconds += Convert.ToInt32(duration.TotalSeconds);
 								}
 								catch
@@ -232,16 +231,15 @@ namespace IXVOTEC.MfMis.MfDataAccess
 						}
 						hashtable.Add(key, list);
 					}
-					result = hashtable;
+					return hashtable;
 				}
 			}
 			catch
 			{
 				// Any failure, whether connecting, in the SQL or from a duplicate key, yields null
 				// rather than a partial table. Callers must check for null.
-				result = null;
+				return null;
 			}
-			return result;
 		}
 		/// <summary>
 		/// The event is matched on substation, point, exact event time and run state. The table is
@@ -254,12 +252,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
 			{
 				sqlConnection.Open();
 				SqlCommand sqlCommand = sqlConnection.CreateCommand();
-				object[] parts = new object[4];
-				parts[0] = "update MArmCutTj_";
-				parts[1] = datetime.Year.ToString();
-				parts[2] = datetime.Month.ToString("00");
-				parts[3] = " set deal=@Deal where FzNo=@FzNo and PointNo=@PointNo and T=@T and RunState=@RunState";
-				sqlCommand.CommandText = string.Concat(parts);
+				sqlCommand.CommandText = "update MArmCutTj_" + datetime.Year.ToString() + datetime.Month.ToString("00") + " set deal=@Deal where FzNo=@FzNo and PointNo=@PointNo and T=@T and RunState=@RunState";
 				sqlCommand.CommandType = CommandType.Text;
 				sqlCommand.Parameters.Add("@Deal", SqlDbType.VarChar).Value = text;
 				sqlCommand.Parameters.Add("@FzNo", SqlDbType.VarChar).Value = (object)fzno ?? DBNull.Value;
@@ -277,10 +270,10 @@ namespace IXVOTEC.MfMis.MfDataAccess
 		/// </summary>
 		private string SConverttohns(int ss)
 		{
-			string text = ss / 3600 + "时";
-			string text2 = ss % 3600 / 60 + "分";
-			string text3 = ss % 3600 % 60 + "秒";
-			return text + text2 + text3;
+			string hours = ss / 3600 + "时";
+			string minutes = ss % 3600 / 60 + "分";
+			string seconds = ss % 3600 % 60 + "秒";
+			return hours + minutes + seconds;
 		}
 	}
 }
