@@ -20,9 +20,9 @@ namespace IXVOTEC.MfMis.MfDataAccess
         /// <returns></returns>
         public List<MTj> GetMtj(DateTime startime, DateTime endtime, string fznoAndpointNo, string address, int time)
         {
-            string tempaddre = "";
-            string tempaddre2 = "";
-            string tempaddre3 = "";
+            string armType = "";
+            string armRange = "";
+            string cutRange = "";
             List<MTj> re = new List<MTj>();
             try
             {
@@ -69,27 +69,27 @@ namespace IXVOTEC.MfMis.MfDataAccess
                     adap.Fill(datatable);
                     foreach (DataRow row in datatable.Rows)
                      {
-                         tempaddre = "";
-                         tempaddre2 = "";
-                         tempaddre3 = "";
+                         armType = "";
+                         armRange = "";
+                         cutRange = "";
 
                          // An ArmType other than 1 to 3 leaves the type and limit strings empty.
                          switch (Convert.ToInt32(row["ArmType"]))
                          {
                              case 1:
-                                 tempaddre = "上限";
-                                 tempaddre2 = Convert.ToDouble(Convert.IsDBNull(row["ArmRange"]) ? 0 : row["ArmRange"]).ToString();
-                                 tempaddre3 = Convert.ToDouble(Convert.IsDBNull(row["CutRange"]) ? 0 : row["CutRange"]).ToString();
+                                 armType = "上限";
+                                 armRange = Convert.ToDouble(Convert.IsDBNull(row["ArmRange"]) ? 0 : row["ArmRange"]).ToString();
+                                 cutRange = Convert.ToDouble(Convert.IsDBNull(row["CutRange"]) ? 0 : row["CutRange"]).ToString();
                                  break;
                              case 2:
-                                 tempaddre = "下限";
-                                 tempaddre2 = Convert.ToDouble(Convert.IsDBNull(row["ArmRange"]) ? 0 : row["ArmRange"]).ToString();
-                                 tempaddre3 = Convert.ToDouble(Convert.IsDBNull(row["CutRange"]) ? 0 : row["CutRange"]).ToString();
+                                 armType = "下限";
+                                 armRange = Convert.ToDouble(Convert.IsDBNull(row["ArmRange"]) ? 0 : row["ArmRange"]).ToString();
+                                 cutRange = Convert.ToDouble(Convert.IsDBNull(row["CutRange"]) ? 0 : row["CutRange"]).ToString();
                                  break;
                              case 3:
-                                 tempaddre = "不报警";
-                                 tempaddre2 = "--";
-                                 tempaddre3 = "--";
+                                 armType = "不报警";
+                                 armRange = "--";
+                                 cutRange = "--";
                                  break;
                          }
                          MTj obj = new MTj(Convert.ToInt32(row["FzNo"] ?? 0),
@@ -97,9 +97,9 @@ namespace IXVOTEC.MfMis.MfDataAccess
                                  Convert.ToString(row["Name"] ?? ""),
                                  Convert.ToString(row["Unit"] ?? ""),
                                  Convert.ToString(row["Addre"] ?? ""),
-                                 tempaddre,
-                                 tempaddre2,
-                                 tempaddre3,
+                                 armType,
+                                 armRange,
+                                 cutRange,
                                  Convert.IsDBNull(row["MaxV"]) ? 0 : Convert.ToDouble(row["MaxV"])
                                  , Convert.IsDBNull(row["MaxT"]) ? DateTime.MinValue : Convert.ToDateTime(row["MaxT"])
                                  , Convert.IsDBNull(row["MinV"]) ? 0 : Convert.ToDouble(row["MinV"])
@@ -160,9 +160,9 @@ namespace IXVOTEC.MfMis.MfDataAccess
                             adap.Fill(datatable);
                             foreach (DataRow row in datatable.Rows)
                             {
-                                 tempaddre = "";
-                                 tempaddre2 = "";
-                                 tempaddre3 = "";
+                                 armType = "";
+                                 armRange = "";
+                                 cutRange = "";
                                 // Finds the record holding the window maximum, which supplies its
                                 // time, name, unit, address and limits. Rows[0] takes the first
                                 // match when the maximum repeats. A group with no maximum or no
@@ -194,19 +194,19 @@ namespace IXVOTEC.MfMis.MfDataAccess
                                 switch (Convert.ToInt32(row2["ArmType"]))
                                 {
                                     case 1:
-                                        tempaddre = "上限";
-                                        tempaddre2 = Convert.ToDouble(Convert.IsDBNull(row2["ArmRange"]) ? 0 : row2["ArmRange"]).ToString();
-                                        tempaddre3 = Convert.ToDouble(Convert.IsDBNull(row2["CutRange"]) ? 0 : row2["CutRange"]).ToString();
+                                        armType = "上限";
+                                        armRange = Convert.ToDouble(Convert.IsDBNull(row2["ArmRange"]) ? 0 : row2["ArmRange"]).ToString();
+                                        cutRange = Convert.ToDouble(Convert.IsDBNull(row2["CutRange"]) ? 0 : row2["CutRange"]).ToString();
                                         break;
                                     case 2:
-                                        tempaddre = "下限";
-                                        tempaddre2 = Convert.ToDouble(Convert.IsDBNull(row2["ArmRange"]) ? 0 : row2["ArmRange"]).ToString();
-                                        tempaddre3 = Convert.ToDouble(Convert.IsDBNull(row2["CutRange"]) ? 0 : row2["CutRange"]).ToString();
+                                        armType = "下限";
+                                        armRange = Convert.ToDouble(Convert.IsDBNull(row2["ArmRange"]) ? 0 : row2["ArmRange"]).ToString();
+                                        cutRange = Convert.ToDouble(Convert.IsDBNull(row2["CutRange"]) ? 0 : row2["CutRange"]).ToString();
                                         break;
                                     case 3:
-                                        tempaddre = "不报警";
-                                        tempaddre2 = "--";
-                                        tempaddre3 = "--";
+                                        armType = "不报警";
+                                        armRange = "--";
+                                        cutRange = "--";
                                         break;
                                 }
                                 MTj obj = new MTj(Convert.ToInt32(row2["FzNo"] ?? 0),
@@ -214,9 +214,9 @@ namespace IXVOTEC.MfMis.MfDataAccess
                                         Convert.ToString(row2["Name"] ?? ""),
                                         Convert.ToString(row2["Unit"] ?? ""),
                                         Convert.ToString(row2["Addre"] ?? ""),
-                                        tempaddre,
-                                        tempaddre2,
-                                        tempaddre3,
+                                        armType,
+                                        armRange,
+                                        cutRange,
                                         Convert.IsDBNull(row2["MaxV"]) ? 0 : Convert.ToDouble(row2["MaxV"]),
                                         Convert.IsDBNull(row2["MaxT"]) ? DateTime.MinValue : Convert.ToDateTime(row2["MaxT"]),
                                         Convert.IsDBNull(row3["MinV"]) ? 0 : Convert.ToDouble(row3["MinV"])
