@@ -81,7 +81,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
                                 // An open fault with no LiftfailureTime counts up to the end of
                                 // the range, capped at the current time. For example, a range
                                 // ending tomorrow gives a duration up to now.
-                                TimeSpan enTime = new TimeSpan((Convert.ToDateTime(Convert.IsDBNull(fzR["LiftfailureTime"]) ? endtime > Convert.ToDateTime(DateTime.Now) ? DateTime.Now : endtime : Convert.ToDateTime(fzR["LiftfailureTime"]))).Ticks);
+                                TimeSpan enTime = new TimeSpan((Convert.IsDBNull(fzR["LiftfailureTime"]) ? endtime > DateTime.Now ? DateTime.Now : endtime : Convert.ToDateTime(fzR["LiftfailureTime"])).Ticks);
                                 // Duration() makes the span positive even if the recovery time
                                 // comes before the fault time.
                                 bh = enTime.Subtract(start).Duration();
@@ -212,7 +212,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
                             {
 
                                 TimeSpan start = new TimeSpan(Convert.ToDateTime(fzR["FaultTime"]).Ticks);
-                                TimeSpan enTime = new TimeSpan((Convert.ToDateTime(Convert.IsDBNull(fzR["LiftfailureTime"]) ? tdate : Convert.ToDateTime(fzR["LiftfailureTime"]))).Ticks);
+                                TimeSpan enTime = new TimeSpan((Convert.IsDBNull(fzR["LiftfailureTime"]) ? tdate : Convert.ToDateTime(fzR["LiftfailureTime"])).Ticks);
                                 TimeSpan bh = enTime.Subtract(start).Duration();
                                 // Downtime is summed per sensor in whole seconds. The int can
                                 // overflow if the total goes past about 68 years.
@@ -249,7 +249,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
                     TimeSpan downTimeSpan = new TimeSpan(0, 0, downSecond);
                     // The prefix rebuilds the "Pffpp" form with two digits each. DX++ prints the
                     // value before the increment, so the printed count is not changed.
-                    string tt = "P" + System.Convert.ToInt32(point["fzno"]).ToString("D2") + System.Convert.ToInt32(point["pointno"]).ToString("D2") + "传感器故障" + point["cishu"].ToString() + "次，累计持续" + ((int)downTimeSpan.TotalHours).ToString("00") + "时" + downTimeSpan.Minutes.ToString("00") + "分" + downTimeSpan.Seconds.ToString("00") + "秒。欠量程" + QLC.ToString() + "次，超量程" + CLC.ToString() + "次，断线" + DX++.ToString() + "次。未恢复故障" + unr.ToString() + "次。";
+                    string tt = "P" + Convert.ToInt32(point["fzno"]).ToString("D2") + Convert.ToInt32(point["pointno"]).ToString("D2") + "传感器故障" + point["cishu"].ToString() + "次，累计持续" + ((int)downTimeSpan.TotalHours).ToString("00") + "时" + downTimeSpan.Minutes.ToString("00") + "分" + downTimeSpan.Seconds.ToString("00") + "秒。欠量程" + QLC.ToString() + "次，超量程" + CLC.ToString() + "次，断线" + DX++.ToString() + "次。未恢复故障" + unr.ToString() + "次。";
 
                     // Results are grouped by station number. Each station maps to a Hashtable of
                     // sensor summary sentences, and each sentence maps to its fault list.

@@ -165,7 +165,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
                                         }
                                         else if (Convert.ToInt32(row2["UnitCode"].ToString().Substring(3, 2)) <= 16)
                                         {
-                                            SqlDataAdapter adapter = new SqlDataAdapter("select setonoff.name as name ,setfz.p" + Convert.ToInt32(row2["UnitCode"].ToString().Substring(3, 2)) + "A as A  from setfz,setonoff where setfz.fzno=" + Convert.ToInt32(row2["UnitCode"].ToString().Substring(1, 2)) + " and  setfz.p" + Convert.ToString(Convert.ToInt32(row2["UnitCode"].ToString().Substring(3, 2))) + "c=setonoff.typecode", con);
+                                            SqlDataAdapter adapter = new SqlDataAdapter("select setonoff.name as name ,setfz.p" + Convert.ToInt32(row2["UnitCode"].ToString().Substring(3, 2)) + "A as A  from setfz,setonoff where setfz.fzno=" + Convert.ToInt32(row2["UnitCode"].ToString().Substring(1, 2)) + " and  setfz.p" + Convert.ToInt32(row2["UnitCode"].ToString().Substring(3, 2)) + "c=setonoff.typecode", con);
                                             DataTable table = new DataTable();
                                             adapter.Fill(table);
                                             if (table.Rows.Count > 0)
@@ -180,7 +180,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
                                         }
                                         else if (Convert.ToInt32(row2["UnitCode"].ToString().Substring(3, 2)) <= 22)
                                         {
-                                            SqlDataAdapter adapter = new SqlDataAdapter("select setc.name as name ,setfz.p" + Convert.ToInt32(row2["UnitCode"].ToString().Substring(3, 2)) + "A as A from setfz,setc where setfz.fzno=" + Convert.ToInt32(row2["UnitCode"].ToString().Substring(1, 2)) + " and  setfz.p" + Convert.ToString(Convert.ToInt32(row2["UnitCode"].ToString().Substring(3, 2))) + "c=setc.typecode", con);
+                                            SqlDataAdapter adapter = new SqlDataAdapter("select setc.name as name ,setfz.p" + Convert.ToInt32(row2["UnitCode"].ToString().Substring(3, 2)) + "A as A from setfz,setc where setfz.fzno=" + Convert.ToInt32(row2["UnitCode"].ToString().Substring(1, 2)) + " and  setfz.p" + Convert.ToInt32(row2["UnitCode"].ToString().Substring(3, 2)) + "c=setc.typecode", con);
                                             DataTable table = new DataTable();
                                             adapter.Fill(table);
                                             if (table.Rows.Count > 0)
