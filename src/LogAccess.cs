@@ -40,11 +40,11 @@ namespace IXVOTEC.MfMis.MfDataAccess
                            // A row that fails to convert is dropped and the loop continues.
                            try
                            {
-                               Log real = new Log(
+                               Log log = new Log(
                                 Convert.IsDBNull(row["LogTime"]) ? DateTime.MinValue : Convert.ToDateTime(row["LogTime"]),
                                   Convert.IsDBNull(row["LogContent"]) ? "" : Convert.ToString(row["LogContent"]),
                                 Convert.IsDBNull(row["LogBackup"]) ? "" : Convert.ToString(row["LogBackup"]));
-                               loglist.Add(real);
+                               loglist.Add(log);
                            }
                            catch { }
                        }

@@ -201,10 +201,10 @@ namespace IXVOTEC.MfMis.MfDataAccess
                 {
                     strSql = "select  *   from CF_R   Where SaveT between '" + startime.ToString("yyyy-MM-dd HH:mm:ss") + "'and '" + endtime.ToString("yyyy-MM-dd HH:mm:ss") + "' and  FzNo=" + row["FzNo"] + " Order By SaveT ASC";
                     SqlDataAdapter sqlda2 = new SqlDataAdapter(strSql, sqlconnect);
-                    DataTable Faultt = new DataTable();
-                    sqlda2.Fill(Faultt);
+                    DataTable records = new DataTable();
+                    sqlda2.Fill(records);
 
-                    foreach (DataRow row2 in Faultt.Rows)
+                    foreach (DataRow row2 in records.Rows)
                     {
                         CF_R cfr = new CF_R(Convert.ToInt32(row2["FzNo"] ?? 0), Convert.ToString(row2["addre"] ?? ""),
                                             Convert.IsDBNull(row2["F"]) ? 0.0 : Convert.ToDouble(row2["F"]), Convert.IsDBNull(row2["P"]) ? 0.0 : Convert.ToDouble(row2["P"]),
@@ -280,11 +280,11 @@ namespace IXVOTEC.MfMis.MfDataAccess
                         sqlda2.SelectCommand.Parameters.AddWithValue("@Addre", row["Addre"].ToString());
                         sqlda2.SelectCommand.Parameters.AddWithValue("@sTime", sTime);
                         sqlda2.SelectCommand.Parameters.AddWithValue("@eTime", eTime);
-                        DataTable Faultt = new DataTable();
-                        sqlda2.Fill(Faultt);
-                        if (Faultt.Rows.Count > 0)
+                        DataTable totals = new DataTable();
+                        sqlda2.Fill(totals);
+                        if (totals.Rows.Count > 0)
                         {
-                            foreach (DataRow row2 in Faultt.Rows)
+                            foreach (DataRow row2 in totals.Rows)
                             {
                                 CF_R cfr = new CF_R(Convert.ToInt32(row["FzNo"] ?? 0), Convert.ToString(row["addre"] ?? ""), 0, 0, 0, 0,
                                     Convert.IsDBNull(row2["Qms"]) == true ? 0.0 : Convert.ToDouble(row2["Qms"])

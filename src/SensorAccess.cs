@@ -16,7 +16,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
        {
            // Each row is stored once under every one of its column values, so a lookup by any of
            // those values returns the whole DataRow.
-           Hashtable realHashtable = new Hashtable();
+           Hashtable rowsByValue = new Hashtable();
           using (SqlConnection connection = new SqlConnection(AppConfig.GetConnectionString("MfConnectionString")))
             {
                 SqlDataAdapter dataAdapter = new SqlDataAdapter("select * from SetS", connection);
@@ -29,25 +29,25 @@ namespace IXVOTEC.MfMis.MfDataAccess
                  
                         // A value repeated in the row or across rows keeps the row stored last
                         // under it. A DBNull value turns into "" through ToString.
-                        realHashtable[row["Portcode"].ToString()] = row;
-                        realHashtable[row["TypeCode"].ToString()] = row;
-                        realHashtable[row["name"].ToString()] = row;
-                        realHashtable[row["UnitS"].ToString()] = row;
-                        realHashtable[row["MaxS"].ToString()] = row;
-                        realHashtable[row["MinS"].ToString()] = row;
-                        realHashtable[row["ArmSUorL"].ToString()] = row;
-                        realHashtable[row["ArmS"].ToString()] = row;
-                        realHashtable[row["CutS"].ToString()] = row;
-                        realHashtable[row["CutRemove"].ToString()] = row;
-                        realHashtable[row["ErrorRang"].ToString()] = row;
-                        realHashtable[row["ArmRemove"].ToString()] = row;
+                        rowsByValue[row["Portcode"].ToString()] = row;
+                        rowsByValue[row["TypeCode"].ToString()] = row;
+                        rowsByValue[row["name"].ToString()] = row;
+                        rowsByValue[row["UnitS"].ToString()] = row;
+                        rowsByValue[row["MaxS"].ToString()] = row;
+                        rowsByValue[row["MinS"].ToString()] = row;
+                        rowsByValue[row["ArmSUorL"].ToString()] = row;
+                        rowsByValue[row["ArmS"].ToString()] = row;
+                        rowsByValue[row["CutS"].ToString()] = row;
+                        rowsByValue[row["CutRemove"].ToString()] = row;
+                        rowsByValue[row["ErrorRang"].ToString()] = row;
+                        rowsByValue[row["ArmRemove"].ToString()] = row;
 
                     }
                 }
             }
             // The values are live DataRow objects from a DataTable that is only reachable through
             // this table.
-            return realHashtable;
+            return rowsByValue;
        }
        /// <summary>
        /// 获取设置u与光字牌报警的关系类
@@ -57,7 +57,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
        {
            // Uses the same key scheme as getSetS: each SetOnoff row is stored under each listed
            // column value.
-           Hashtable realHashtable = new Hashtable();
+           Hashtable rowsByValue = new Hashtable();
            using (SqlConnection connection = new SqlConnection(AppConfig.GetConnectionString("MfConnectionString")))
            {
                SqlDataAdapter dataAdapter = new SqlDataAdapter("select * from SetOnoff", connection);
@@ -70,17 +70,17 @@ namespace IXVOTEC.MfMis.MfDataAccess
 
                        // The same rule applies here to values that rows often share, such as
                        // state0, state1 and armtype.
-                       realHashtable[row["Portcode"].ToString()] = row;
-                       realHashtable[row["TypeCode"].ToString()] = row;
-                       realHashtable[row["name"].ToString()] = row;
-                       realHashtable[row["state0"].ToString()] = row;
-                       realHashtable[row["state1"].ToString()] = row;
-                       realHashtable[row["armtype"].ToString()] = row;
+                       rowsByValue[row["Portcode"].ToString()] = row;
+                       rowsByValue[row["TypeCode"].ToString()] = row;
+                       rowsByValue[row["name"].ToString()] = row;
+                       rowsByValue[row["state0"].ToString()] = row;
+                       rowsByValue[row["state1"].ToString()] = row;
+                       rowsByValue[row["armtype"].ToString()] = row;
 
                    }
                }
            }
-           return realHashtable;
+           return rowsByValue;
        }
        /// <summary>
        /// 获取设置u与光字牌报警的关系类
@@ -89,7 +89,7 @@ namespace IXVOTEC.MfMis.MfDataAccess
        public Hashtable SetC()
        {
            // Reads SetC with the same layout and the same keying as getSetOnoff.
-           Hashtable realHashtable = new Hashtable();
+           Hashtable rowsByValue = new Hashtable();
            using (SqlConnection connection = new SqlConnection(AppConfig.GetConnectionString("MfConnectionString")))
            {
                SqlDataAdapter dataAdapter = new SqlDataAdapter("select * from SetC", connection);
@@ -101,17 +101,17 @@ namespace IXVOTEC.MfMis.MfDataAccess
                    {
 
                        // A repeated value keeps the row stored last, exactly as in the two methods above.
-                       realHashtable[row["Portcode"].ToString()] = row;
-                       realHashtable[row["TypeCode"].ToString()] = row;
-                       realHashtable[row["name"].ToString()] = row;
-                       realHashtable[row["state0"].ToString()] = row;
-                       realHashtable[row["state1"].ToString()] = row;
-                       realHashtable[row["armtype"].ToString()] = row;
+                       rowsByValue[row["Portcode"].ToString()] = row;
+                       rowsByValue[row["TypeCode"].ToString()] = row;
+                       rowsByValue[row["name"].ToString()] = row;
+                       rowsByValue[row["state0"].ToString()] = row;
+                       rowsByValue[row["state1"].ToString()] = row;
+                       rowsByValue[row["armtype"].ToString()] = row;
 
                    }
                }
            }
-           return realHashtable;
+           return rowsByValue;
        }
     }
 }
